@@ -1,0 +1,83 @@
+using System;
+
+public abstract class AbstractField : FieldInterface
+{
+	/// <summary>
+	/// Checks "/" before "-" because "10-30/5" contains both and must be read as a stepped range.
+	/// </summary>
+	public bool isSatisfied (string dateValue, string value)
+	{
+		if (isIncrementsOfRanges(value)) {
+			return isInIncrementsOfRanges (dateValue, value);
+		}
+		if (isRange (value)) {
+			return isInRange (dateValue, value);
+		}
+		// Exact match compares strings, so "05" never equals "5".
+		return value == "*" || dateValue == value;
+	}
+
+	public bool isRange (string value)
+	{
+		return value.IndexOf ('-') >= 0;
+	}
+
+	public bool isIncrementsOfRanges (string value)
+	{
+		return value.IndexOf ('/') >= 0;
+	}
+
+	public bool isInRange (string dateValue, string value)
+	{
+		string[] values = value.Split ('-');
+
+		return System.Convert.ToInt32 (dateValue) >= System.Convert.ToInt32 (values [0]) &&
+			System.Convert.ToInt32 (dateValue) <= System.Convert.ToInt32 (values [1]);
+	}
+
+	public bool isInIncrementsOfRanges (string dateValue, string value)
+	{
+		string[] values = value.Split ('/');
+		
+		int _incrementStep = (values [1] != null) ? System.Convert.ToInt32 (values [1]):0;
+		int _dateValue = System.Convert.ToInt32 (dateValue);
+		
+		if (values [0] == "*" || values [0] == "0") {
+			if (_incrementStep != 0) {
+				return _dateValue % _incrementStep == 0;
+			}
+		}
+
+		string[] VALUES = values [0].Split ('-');
+		int _rungeBegin = System.Convert.ToInt32 (VALUES [0]);
+		// Without an end, as in "5/10", the range runs up to the date value itself, so 5, 15 and
+		// 25 match.
+		int _rungeEnd = (VALUES.Length > 1 && VALUES [1] != null) ? System.Convert.ToInt32 (VALUES [1]) : _dateValue;
+		
+		if (_dateValue < _rungeBegin || _dateValue > _rungeEnd) {
+			return false;
+		}
+		
+		// With a zero step only the range start can match; this also keeps the loop below from
+		// never ending.
+		if(_dateValue > _rungeBegin && 0 == _incrementStep)
+			return false;
+		
+		// Walks from the range start by the step: "10-30/5" reaches 20 via 10 and 15.
+		for (int i = _rungeBegin; i <= _rungeEnd; i += _incrementStep) {
+			if (i == _dateValue) {
+				return true;
+			}
+		}
+		return false;
+	}
+
+	// It checks whether the date satisfies the value of this field
+	public abstract bool isSatisfiedBy (DateTime date, string value);
+
+	// Get the current or next valid value of this field
+	public abstract FieldInterface increment (ref DateTime date, bool invert = false);
+
+	// Check this value is validation or nor
+	public abstract bool validate (string value);
+}
