@@ -75,9 +75,13 @@ class FieldDayOfWeek : AbstractField
 			}
 			value = _values [0] + "-" + _values [1];
 		}
-		// Sunday is compared as 0, matching DayOfWeek numbering.
-		value = value.Replace ('7', '0');
-		return isSatisfied (((int)date.DayOfWeek).ToString (), value);
+		// Sunday is compared as 7 where the value names 7, so "5-7" holds it, else as 0, matching
+		// DayOfWeek numbering.
+		int dayOfWeek = (int)date.DayOfWeek;
+		if (dayOfWeek == 0 && value.IndexOf ('7') >= 0) {
+			dayOfWeek = 7;
+		}
+		return isSatisfied (dayOfWeek.ToString (), value);
 	}
 	public override FieldInterface increment (ref DateTime date, bool invert = false)
 	{

@@ -23,7 +23,8 @@ public class FieldMonth : AbstractField
 	{
 		Debug.Log ("WTF");
 		if (invert) {
-			date = date.AddMonths (-1);
+			// Backwards lands on the last day of the previous month at 23:59.
+			date = date.AddDays (-date.Day);
 			date = date.AddHours (-date.Hour + 23);
 			date = date.AddMinutes (-date.Minute + 59);
 		} else {

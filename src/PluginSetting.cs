@@ -82,10 +82,28 @@ public class PluginSetting : ScriptableObject {
         }
     }
 
+    [SerializeField]
+    private string _unicloudGameID = string.Empty;
+    public static string UniCloudGameID {
+        get {
+            return Instance != null ? Instance._unicloudGameID : string.Empty;
+        }
+    }
+
+    [SerializeField]
+    private string _unicloudChannel = string.Empty;
+    public static string UniCloudChannel {
+        get {
+            return Instance != null ? Instance._unicloudChannel : string.Empty;
+        }
+    }
+
     public static void SetUniCloudGameID(string id) {
+        Instance._unicloudGameID = id;
     }
 
     public static void SetUniCloudChannel(string channel) {
+        Instance._unicloudChannel = channel;
     }
     #endregion
 }

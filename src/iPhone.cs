@@ -1,5 +1,34 @@
 using UnityEngine;
 
+public enum iPhoneTouchPhase
+{
+    Began,
+    Moved,
+    Stationary,
+    Ended,
+    Canceled
+}
+
+public enum iPhoneOrientation
+{
+    LandscapeLeft
+}
+
+public enum iPhoneScreenOrientation
+{
+    LandscapeLeft
+}
+
+public struct iPhoneTouch
+{
+    public int fingerId;
+    public Vector2 position;
+    public Vector2 positionDelta;
+    public float timeDelta;
+    public int tapCount;
+    public iPhoneTouchPhase phase;
+}
+
 /// <summary>
 /// All device strings are the constant "PC".
 /// </summary>

@@ -1,0 +1,123 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+public class ServerCommunicateTests : EngineTest
+{
+	static readonly List<string> exceptions = new List<string> ();
+	readonly List<string> replies = new List<string> ();
+
+	static ServerCommunicateTests ()
+	{
+		ServerCommunicate.AddException ("ConnectError", "None", s => exceptions.Add ("ConnectError " + s));
+		ServerCommunicate.AddException ("LongTimeNoRequest", "None", s => exceptions.Add ("LongTimeNoRequest " + s));
+		ServerCommunicate.AddException ("7", "ClearSend", s => exceptions.Add (s));
+		ServerCommunicate.AddException ("8", "ReSend", s => exceptions.Add (s));
+	}
+
+	public ServerCommunicateTests ()
+	{
+		exceptions.Clear ();
+		PlayerPrefs.SetString ("URL", TestServer.Url);
+	}
+
+	public override void Dispose ()
+	{
+		ServerCommunicate.ClearSendInfo ();
+		base.Dispose ();
+	}
+
+	void Create (string name, Hashtable data, bool immediately)
+	{
+		ServerCommunicate.CreateCommunicate (name, ServerCommunicate.URL.Login, data, immediately, s => replies.Add (s));
+	}
+
+	static string Data (string reply, string key)
+	{
+		return JsonMapper.ToObject (reply) ["data"] [key].ToString ();
+	}
+
+	[Fact]
+	public void QueuedRequestsAreAnsweredInOrder ()
+	{
+		using (ConsoleCapture console = new ConsoleCapture ()) {
+			Create ("first", new Hashtable {{"user", "cat"}}, false);
+			Create ("second", new Hashtable {{"user", "dog"}}, true);
+
+			Assert.True (ServerCommunicate.HaveSend ());
+			Assert.True (FrameLoop.RunUntil (() => replies.Count == 2, 10));
+			Assert.Contains ("POST /look/login user-agent: FS2/1.4.2 (" + SystemInfo.operatingSystem + "; TW; " + SystemInfo.deviceModel + ")", console.Text);
+		}
+		Assert.Equal ("cat", Data (replies [0], "user"));
+		Assert.Equal ("dog", Data (replies [1], "user"));
+		Assert.False (ServerCommunicate.HaveSend ());
+	}
+
+	[Fact]
+	public void TokenOfAReplyRewritesTheQueuedRequests ()
+	{
+		Create ("login", new Hashtable {{"token", "fresh"}}, false);
+		Create ("profile", new Hashtable {{"token", "stale"}}, true);
+
+		Assert.True (FrameLoop.RunUntil (() => replies.Count == 2, 10));
+		Assert.Equal ("fresh", Data (replies [1], "token"));
+	}
+
+	[Fact]
+	public void RegisteredCodesClearOrResendTheQueue ()
+	{
+		Create ("cleared", new Hashtable {{"code", 7}}, false);
+		Create ("dropped", new Hashtable {{"user", "cat"}}, true);
+		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 1, 10));
+		FrameLoop.RunUntil (() => false, 0.3f);
+		Assert.Equal (new[] {"code : 7"}, exceptions);
+		Assert.False (ServerCommunicate.HaveSend ());
+
+		Create ("again", new Hashtable {{"code", 8}}, true);
+		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 2, 10));
+		Assert.True (ServerCommunicate.HaveSend ());
+		Assert.True (ServerCommunicate.ReSendData ());
+		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 3, 10));
+		Assert.Equal ("code : 8", exceptions [2]);
+
+		ServerCommunicate.ClearSendInfo ();
+		Assert.False (ServerCommunicate.HaveSend ());
+		Assert.False (ServerCommunicate.ReSendData ());
+		Assert.Empty (replies);
+	}
+
+	[Fact]
+	public void RefusedConnectionIsAConnectError ()
+	{
+		PlayerPrefs.SetString ("URL", "http://127.0.0.1:" + TestServer.FreePort () + "/");
+		Create ("refused", new Hashtable (), true);
+
+		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 1, 10));
+		Assert.Equal ("ConnectError network", exceptions [0]);
+		Assert.Empty (replies);
+	}
+
+	[Fact]
+	public async Task SilentServerIsNoticedAfterTenSeconds ()
+	{
+		TcpListener silent = new TcpListener (IPAddress.Loopback, 0);
+		silent.Start ();
+		Task<TcpClient> accepted = silent.AcceptTcpClientAsync ();
+		PlayerPrefs.SetString ("URL", "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/");
+		Create ("silent", new Hashtable (), true);
+
+		Assert.False (FrameLoop.RunUntil (() => exceptions.Count > 0, 9));
+		Assert.True (FrameLoop.RunUntil (() => exceptions.Count > 0, 3));
+		Assert.Equal ("LongTimeNoRequest Connect long time", exceptions [0]);
+
+		(await accepted).Close ();
+		silent.Stop ();
+		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 3, 5));
+		Assert.Equal (new[] {"LongTimeNoRequest Connect long time", "LongTimeNoRequest cancel", "ConnectError network"}, exceptions);
+	}
+}
