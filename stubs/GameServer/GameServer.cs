@@ -57,8 +57,7 @@ public static class GameServer
 				s = WebUtility.UrlDecode (pair [1]);
 			}
 		}
-		TripleDES cipher = Cipher (RequestKey);
-		string json = Encoding.UTF8.GetString (cipher.DecryptEcb (Convert.FromBase64String (s.Replace ('-', '+').Replace ('_', '/')), PaddingMode.Zeros)).TrimEnd ('\0');
+		string json = Encoding.UTF8.GetString (Cipher (RequestKey).DecryptEcb (Convert.FromBase64String (s.Replace ('-', '+').Replace ('_', '/')), PaddingMode.Zeros)).TrimEnd ('\0');
 		Console.WriteLine ("POST " + context.Request.Url.AbsolutePath + " user-agent: " + context.Request.UserAgent + " " + json);
 
 		JsonNode request = JsonNode.Parse (json);

@@ -189,9 +189,10 @@ namespace UnityEngine
 				return null;
 			}
 			using (JsonDocument document = JsonDocument.Parse (File.ReadAllText (file))) {
+				string className = document.RootElement.GetProperty ("class").GetString ();
 				Type type = null;
 				foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies ()) {
-					type = type ?? assembly.GetType (document.RootElement.GetProperty ("class").GetString ());
+					type = type ?? assembly.GetType (className);
 				}
 				Object asset = (Object)Activator.CreateInstance (type, true);
 				asset.name = Path.GetFileName (path);
