@@ -13,8 +13,9 @@ public abstract class AbstractField : FieldInterface
 		if (isRange (value)) {
 			return isInRange (dateValue, value);
 		}
-		// Exact match compares strings, so "05" never equals "5".
-		return value == "*" || dateValue == value;
+		// Exact match compares numbers, so "05" equals "5".
+		int number;
+		return value == "*" || (int.TryParse (value, out number) && number == System.Convert.ToInt32 (dateValue));
 	}
 
 	public bool isRange (string value)

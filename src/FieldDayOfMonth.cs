@@ -9,7 +9,7 @@ public class FieldDayOfMonth : AbstractField
 	/// </summary>
 	private static DateTime getNearestWeekday (int currentYear, int currentMonth, int targetDay)
 	{
-		// targetDay must exist in this month, or the constructor throws.
+		// targetDay must exist in this month; isSatisfiedBy passes no other.
 		DateTime target = new DateTime (currentYear, currentMonth, targetDay);
 		int dayOfWeek = (int)target.DayOfWeek;
 		if (dayOfWeek > 0 && dayOfWeek < 6) {
@@ -49,7 +49,9 @@ public class FieldDayOfMonth : AbstractField
 		if (value.IndexOf ('W') > 0) {
 			int targetDay = System.Convert.ToInt32 (value.Substring (0, value.IndexOf ('W')));
 
-			return date.Day == (getNearestWeekday (date.Year, date.Month, targetDay)).Day;
+			// A day that the month lacks meets no day of it, as a plain number does.
+			return targetDay <= DateTime.DaysInMonth (date.Year, date.Month) &&
+				date.Day == (getNearestWeekday (date.Year, date.Month, targetDay)).Day;
 		}
 
 		return isSatisfied (date.Day.ToString (), value);

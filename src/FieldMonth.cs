@@ -10,8 +10,9 @@ public class FieldMonth : AbstractField
 
 	public override bool isSatisfiedBy (DateTime date, string value)
 	{
-		// Month names become numbers first, JAN = 1 to DEC = 12, so "JAN-MAR" reads as "1-3"; the
-		// replacement is case-sensitive.
+		// Month names in any case become numbers first, JAN = 1 to DEC = 12, so "JAN-MAR" reads as
+		// "1-3".
+		value = value.ToUpperInvariant ();
 		string[] MONTHS = new string[] {"JAN", "FEB", "MAR", "APR", "MAY", "JUN", "JUL", "AUG", "SEP", "OCT", "NOV", "DEC"};
 		for (int i = 0; i < MONTHS.Length; i++) {
 			value = value.Replace (MONTHS [i], (i + 1).ToString ());

@@ -301,6 +301,7 @@ public class MyAssetBundle : MonoBehaviour
 				ab.Unload(unLoadAll);
 			}
 			tableAB.Remove(name);
+			tableABVersion.Remove(name);
 		}
 		catch (System.Exception exp)
 		{

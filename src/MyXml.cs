@@ -31,7 +31,10 @@ public class MyXml {
     public bool LoadFromPath(string path) {
         if (!string.IsNullOrEmpty(path)) {
             try {
-                mXml.Load(path);
+                // Opening the file first keeps the content when it is missing.
+                using (FileStream stream = File.OpenRead(path)) {
+                    mXml.Load(stream);
+                }
                 return true;
             } catch (FileNotFoundException e) {
                 Debug.Log("*MyXml LoadFromPath exception : " + e.Message);

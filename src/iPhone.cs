@@ -128,11 +128,11 @@ public class iTouch : MonoBehaviour
 
                 #region case: Began
                 // Began lasts exactly one frame, then becomes Stationary whether or not the mouse
-                // moved.
+                // moved, or Ended when the button is released on that frame.
                 case iPhoneTouchPhase.Began:
                     // Init
                     iPhoneInput.touches[0].timeDelta = Time.time;
-                    iPhoneInput.touches[0].phase = iPhoneTouchPhase.Stationary;
+                    iPhoneInput.touches[0].phase = Input.GetMouseButtonUp(0) ? iPhoneTouchPhase.Ended : iPhoneTouchPhase.Stationary;
                     break;
                 #endregion
 

@@ -98,6 +98,9 @@ public class AssetTests : EngineTest
 		Assert.Equal ("again finished", finished [finished.Count - 1]);
 		MyAssetBundle.UnLoadAsset ("listA", new[] {"listB"}, true);
 		Assert.False (MyAssetBundle.IsLoad ("listA") || MyAssetBundle.IsLoad ("listB"));
+		MyAssetBundle.SetList (new[] {"listA"}, new[] {a}, new[] {1}, null, name => finished.Add ("reloaded " + name));
+		Assert.True (FrameLoop.RunUntil (() => finished.Contains ("reloaded finished"), 10));
+		Assert.True (MyAssetBundle.IsLoad ("listA"));
 	}
 
 	[Fact]

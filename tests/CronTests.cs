@@ -38,6 +38,8 @@ public class CronTests
 		Assert.Equal (new DateTime (2026, 2, 28, 0, 0, 0), Previous ("0 0 L * *", march));
 		Assert.Equal (new DateTime (2024, 12, 31, 23, 59, 0), Previous ("* * * * * 2024", march));
 		Assert.Equal (new DateTime (2026, 3, 15, 12, 0, 0), Previous ("* * * * *", march));
+		Assert.Equal (new DateTime (2026, 1, 1, 0, 0, 0), Previous ("0 0 1 jan *", march));
+		Assert.Equal (new DateTime (2026, 1, 30, 0, 0, 0), Previous ("0 0 30W * *", march));
 	}
 
 	[Fact]
@@ -47,6 +49,7 @@ public class CronTests
 
 		Assert.Equal (new DateTime (2026, 12, 20, 10, 30, 0), Previous ("0,30 */2 * * *", sunday));
 		Assert.Equal (new DateTime (2026, 12, 20, 11, 35, 0), Previous ("5-35/10 * * * *", sunday));
+		Assert.Equal (new DateTime (2026, 12, 20, 10, 5, 0), Previous ("05 10 * * *", sunday));
 		Assert.Equal (new DateTime (2026, 12, 18, 0, 0, 0), Previous ("0 0 * * 5#3", sunday));
 		Assert.Equal (new DateTime (2026, 12, 18, 0, 0, 0), Previous ("0 0 19W * *", sunday));
 		Assert.Equal (new DateTime (2026, 11, 1, 0, 0, 0), Previous ("0 0 1 NOV *", sunday));

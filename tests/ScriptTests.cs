@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using com.pritadex.unicloud.unitysdk;
 using UnityEngine;
 using Xunit;
@@ -71,11 +72,15 @@ public class ScriptTests : EngineTest
 	{
 		UCStats.TrackContent.role.Level = 5;
 		Dictionary<string, string> parameters = UCStats.CreateParameter (new Dictionary<string, string> {{"EV_ROLE_LEVEL", "9"}, {"map", "3"}});
-		Dictionary<string, string> payment = UCStats.CreatePaymentParameter ("order-1", "gem", 4.5, 100, "google", "TWD", new Dictionary<string, string> {{"EV_PC_COIN", "1"}});
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
+		Dictionary<string, string> payment = UCStats.CreatePaymentParameter ("order-1", "gem", 4.99, 100, "google", "TWD", new Dictionary<string, string> {{"EV_PC_COIN", "1"}});
+		CultureInfo.CurrentCulture = culture;
 
 		Assert.Equal ("5", parameters ["EV_ROLE_LEVEL"]);
 		Assert.Equal ("3", parameters ["map"]);
 		Assert.Equal ("100", payment ["EV_PC_COIN"]);
+		Assert.Equal ("4.99", payment ["EV_PC_MONEY"]);
 		Assert.Equal ("TWD", payment ["EV_PC_CURRENCY"]);
 		Assert.Equal ("order-1", GamePortal.constantPC.OrderNum);
 		Assert.Same (UCStats.TrackContent, GamePortal.constantTrackingContent);
@@ -105,11 +110,13 @@ public class ScriptTests : EngineTest
 		FrameLoop.MoveMouse (100, 50);
 		FrameLoop.Step ();
 		FrameLoop.PressMouse ();
-		for (int frame = 0; frame < 6; frame++) {
+		for (int frame = 0; frame < 9; frame++) {
 			if (frame == 2) {
 				FrameLoop.MoveMouse (130, 40);
-			} else if (frame == 4) {
+			} else if (frame == 4 || frame == 7) {
 				FrameLoop.ReleaseMouse ();
+			} else if (frame == 6) {
+				FrameLoop.PressMouse ();
 			}
 			FrameLoop.Step ();
 			iPhoneTouch touch = iPhoneInput.GetTouch (0);
@@ -121,6 +128,9 @@ public class ScriptTests : EngineTest
 			"Stationary 1 (100, 50) (0, 0)",
 			"Moved 1 (130, 40) (30, -10)",
 			"Stationary 1 (130, 40) (0, 0)",
+			"Ended 1 (130, 40) (0, 0)",
+			"Canceled 0 (130, 40) (0, 0)",
+			"Began 1 (130, 40) (0, 0)",
 			"Ended 1 (130, 40) (0, 0)",
 			"Canceled 0 (130, 40) (0, 0)",
 		}, phases);

@@ -25,6 +25,7 @@ public class XmlAndSecurityTests
 		Assert.Same (xml, MyXml.LoadFromPath ("save", path));
 		MyXml copy = MyXml.LoadFromPath ("copy", path);
 		Assert.Equal ("shield", copy.GetElement ("items/item", "kind", "armor").InnerText);
+		Assert.Equal ("shield", MyXml.LoadFromPath ("copy", path + ".missing").GetElement ("items/item", "kind", "armor").InnerText);
 		Assert.False (copy.LoadFromString ("<broken>"));
 		Assert.False (copy.LoadFromPath (path + ".missing"));
 		Assert.Equal ("1", MyXml.LoadFromString ("text", "<a n='1'/>").GetElement ("a").GetAttribute ("n"));

@@ -622,9 +622,7 @@ namespace com.pritadex.unicloud.unitysdk
 
                 parameters.Add("EV_PC_COIN", Coin.ToString());
                 parameters.Add("EV_PC_ITEM", Item);
-                // double.ToString uses the current culture, so the decimal separator depends on
-                // device settings; 4.99 can come out as "4,99".
-                parameters.Add("EV_PC_MONEY", Money.ToString());
+                parameters.Add("EV_PC_MONEY", Money.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 parameters.Add("EV_PC_ORDER_NUM", OrderNum);
                 parameters.Add("EV_PC_PROVIDE", Provide);
                 parameters.Add("EV_PC_CURRENCY", Currency);
