@@ -138,6 +138,8 @@ public class InAppPurchasePlugin : MonoBehaviour
 	
 	private static void _requestProductDataIAP(string productIdsSequence)
 	{
+        if (ajo != null)
+            ajo.Call("RequestProductData", productIdsSequence);
 	}
 	
 	public static void requestProductData(string[] productIdentifiers)
@@ -264,6 +266,8 @@ public class InAppPurchasePlugin : MonoBehaviour
 
     private static void _restoreCompletedTransactionsIAP()
     {
+        if (ajo != null)
+            ajo.Call("RestoreCompletedTransactions");
     }
 	
 	public static void restoreCompletedTransactions()

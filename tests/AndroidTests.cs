@@ -80,6 +80,15 @@ public class AndroidTests : EngineTest
 		// Paid only here, by the test itself.
 		UnityPlayer.UnitySendMessage ("InAppPurchasePluginReceive#", "OnLaunchPurchaseSuccess", "gem_100");
 		Assert.True (FrameLoop.RunUntil (() => InAppPurchasePlugin.isProductPurchased ("gem_100"), 5));
+
+		InAppPurchasePlugin.ProductData[] products = null;
+		InAppPurchasePlugin.onProductsRequestDidReceiveResponse += received => products = received;
+		InAppPurchasePlugin.requestProductData (new[] {"coins_50", "coins_120"});
+		Assert.True (FrameLoop.RunUntil (() => products != null, 5));
+		Assert.Equal (new[] {"coins_50", "coins_120"}, Array.ConvertAll (products, product => product.identifier));
+		InAppPurchasePlugin.restoreCompletedTransactions ();
+		Assert.True (FrameLoop.RunUntil (() => InAppPurchasePlugin.isInAppPurchaseUpdated, 5));
+		Assert.False (InAppPurchasePlugin.isProductPurchased ("gem_100"));
 	}
 
 	[Fact]

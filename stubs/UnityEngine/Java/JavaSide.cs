@@ -132,8 +132,8 @@ namespace JavaSide
 		}
 	}
 
-	// com.UnityGoogleIapPlugin.Wrapper: a billing stand-in. It reports its set-up and answers every
-	// purchase unpaid.
+	// com.UnityGoogleIapPlugin.Wrapper: a billing stand-in. It reports its set-up, answers every
+	// purchase unpaid and, holding no catalogue, names each product by its id alone.
 	public class GoogleIapWrapper
 	{
 		const string receiver = "InAppPurchasePluginReceive#";
@@ -147,6 +147,21 @@ namespace JavaSide
 		{
 			Debug.Log ("Wrapper.Purchase(" + productId + ", " + payload + ")");
 			UnityPlayer.UnitySendMessage (receiver, "OnLaunchPurchaseFail", productId + "+unpaid");
+		}
+
+		public void RequestProductData (string productIdsSequence)
+		{
+			List<string> products = new List<string> ();
+			foreach (string productId in productIdsSequence.Split ('\uFFFF')) {
+				products.Add (string.Join ("\uFFFE", productId, string.Empty, productId, string.Empty));
+			}
+			UnityPlayer.UnitySendMessage (receiver, "OnProductsRequestDidReceiveResponse", string.Join ("\uFFFF", products));
+		}
+
+		// Nothing was ever paid, so nothing is restored.
+		public void RestoreCompletedTransactions ()
+		{
+			UnityPlayer.UnitySendMessage (receiver, "OnRestoreCompletedTransactionsFinished", string.Empty);
 		}
 	}
 }
