@@ -29,8 +29,8 @@ public class FieldMonth : AbstractField
 			date = date.AddHours (-date.Hour + 23);
 			date = date.AddMinutes (-date.Minute + 59);
 		} else {
-			// AddMonths clamps the day, so January 31 plus one month gives the month's last
-			// February day.
+			// Forwards lands on the first day of the next month at 00:00.
+			date = date.AddDays (-date.Day + 1);
 			date = date.AddMonths (1);
 			date = date.AddHours (-date.Hour);
 			date = date.AddMinutes (-date.Minute);

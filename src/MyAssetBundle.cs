@@ -59,7 +59,7 @@ public class MyAssetBundle : MonoBehaviour
 		{
 			string[] n_v = name_versions[i].Split(","[0]);
 			if (n_v.Length > 1) {
-				if (tableABVersion[n_v[0]].ToString().Equals(n_v[1]) == false) {
+				if (tableABVersion[n_v[0]] == null || tableABVersion[n_v[0]].ToString().Equals(n_v[1]) == false) {
 					return false;
 				}
 			}
@@ -246,7 +246,9 @@ public class MyAssetBundle : MonoBehaviour
                 Debug.LogException(exp);
             }
 
-			tableAB.Add(name, ab);
+			if (ab != null) {
+				tableAB.Add(name, ab);
+			}
 			
 			buff = null;
 			
@@ -367,7 +369,9 @@ public class MyAssetBundle : MonoBehaviour
 			AssetBundleCreateRequest ar = AssetBundle.CreateFromMemory(www.bytes);
 			yield return ar;
 			
-			tableAB.Add(name, ar.assetBundle);
+			if (ar.assetBundle != null) {
+				tableAB.Add(name, ar.assetBundle);
+			}
 		}
 	}
 	
@@ -421,7 +425,9 @@ public class MyAssetBundle : MonoBehaviour
 			AssetBundleCreateRequest ar = AssetBundle.CreateFromMemory(buff);
 			yield return ar;
 
-			tableAB[name] = ar.assetBundle;
+			if (ar.assetBundle != null) {
+				tableAB[name] = ar.assetBundle;
+			}
 			buff = null;
 		}
 		else
@@ -495,10 +501,14 @@ public class MyAssetBundle : MonoBehaviour
 			if (wwwTmp.assetBundle != null)
 			{
 				tableAB.Add(name, wwwTmp.assetBundle);
+				tableABVersion.Add(name, version);
 				lastSetName = name;
 				if (onFinished != null) {
                     onFinished(name);
 				}
+			}
+			else if (onFinished != null) {
+				onFinished("fail");
 			}
 		}
 		else

@@ -186,6 +186,11 @@ public class SCDownloader
 				nReadsize = sr.Read(buffer, 0, 512);
 			}
 
+			// Without a length, the body read to its end is the whole file.
+			if (response.ContentLength <= 0)
+				m_nFileMax = m_nFileLength;
+			response.Close();
+
 			m_bDownloadComplete = (m_nFileLength == m_nFileMax);
 
 			m_fileStream.Flush();
@@ -201,7 +206,8 @@ public class SCDownloader
 		{
 			m_bDownloadComplete = (m_nFileLength == m_nFileMax);
 
-			m_fileStream.Close();
+			if (m_fileStream != null)
+				m_fileStream.Close();
 			m_fileStream = null;
 
 			m_strError = e.Message;

@@ -395,6 +395,10 @@ public class ServerCommunicate : MonoBehaviour
 						listSend[i].data["token"] = json["data"]["token"].ToString();
 					}
 				}
+				if (cacheInfo != null && cacheInfo.data.ContainsKey("token"))
+				{
+					cacheInfo.data["token"] = json["data"]["token"].ToString();
+				}
 			}
 		}
 		return ExceptionCall(json["code"].ToString(), "code : " + json["code"].ToString());
@@ -478,6 +482,7 @@ public class ServerCommunicate : MonoBehaviour
         float time = (float)parms[1];
 		yield return new WaitForSeconds(time);
 		StopCoroutine("SendData");
+		isWaitReceive = false;
 		ExceptionCall("TimeUp", "Connect Time up");
 	}
 	private IEnumerator LongTimeNoRequestNotice(object[] parms)
@@ -674,9 +679,9 @@ public class ServerCommunicate : MonoBehaviour
 		{
 			return false;
 		}
-		if (instance.listSend.Count > 0)
+		if (instance.cacheInfo != null)
 		{
-			SendInfo cacheInfo = instance.listSend[instance.listSend.Count - 1];
+			SendInfo cacheInfo = instance.cacheInfo;
 			if (callback != null)
 			{
 				for (int i = 0; i < callback.Length; i++)
@@ -685,6 +690,7 @@ public class ServerCommunicate : MonoBehaviour
 					cacheInfo.callback += callback[i];
 				}
 			}
+			instance.listSend.Insert(0, cacheInfo);
 			SendImmediately();
 			return true;
 		}

@@ -65,6 +65,7 @@ public class iTouch : MonoBehaviour
 {
     private Vector2 pSpeed;
     private Vector3 pLastPos;
+    private bool pReleased;
 
     /// <summary>
     /// 初始化資訊
@@ -122,17 +123,18 @@ public class iTouch : MonoBehaviour
                         iPhoneInput.touches[0].tapCount = 0;
                         iPhoneInput.touches[0].phase = iPhoneTouchPhase.Began;
                         iPhoneInput.touchCount = 1;
+                        pReleased = Input.GetMouseButtonUp(0);
                     }
                     break;
                 #endregion
 
                 #region case: Began
                 // Began lasts exactly one frame, then becomes Stationary whether or not the mouse
-                // moved, or Ended when the button is released on that frame.
+                // moved, or Ended when the button was released on the press's frame or on this one.
                 case iPhoneTouchPhase.Began:
                     // Init
                     iPhoneInput.touches[0].timeDelta = Time.time;
-                    iPhoneInput.touches[0].phase = Input.GetMouseButtonUp(0) ? iPhoneTouchPhase.Ended : iPhoneTouchPhase.Stationary;
+                    iPhoneInput.touches[0].phase = (pReleased || Input.GetMouseButtonUp(0)) ? iPhoneTouchPhase.Ended : iPhoneTouchPhase.Stationary;
                     break;
                 #endregion
 

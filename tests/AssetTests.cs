@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -49,6 +50,28 @@ public class AssetTests : EngineTest
 	}
 
 	[Fact]
+	public void DownloadsAFileOfUnknownLength ()
+	{
+		HttpListener listener = new HttpListener ();
+		string url = "http://127.0.0.1:" + TestServer.FreePort () + "/";
+		listener.Prefixes.Add (url);
+		listener.Start ();
+		listener.GetContextAsync ().ContinueWith (task => {
+			task.Result.Response.SendChunked = true;
+			task.Result.Response.OutputStream.Write (content);
+			task.Result.Response.Close ();
+		});
+		string path = Path.Combine (Application.persistentDataPath, "chunked.bin");
+		File.Delete (path);
+		File.Delete (path + ".downloadtemp");
+		SCDownloader downloader = Download (url + "chunked.bin", "chunked.bin");
+		listener.Stop ();
+
+		Assert.True (downloader.bDownloadComplete);
+		Assert.Equal (content, File.ReadAllBytes (path));
+	}
+
+	[Fact]
 	public void MissingFileEndsWithAnError ()
 	{
 		SCDownloader downloader = Download (TestServer.Url + "missing.bin", "missing.bin");
@@ -70,6 +93,8 @@ public class AssetTests : EngineTest
 		Assert.Equal (new[] {"start ui.zip", "ui.zip"}, finished);
 		Assert.Equal ("World", Bundle.Text (MyAssetBundle.Load<TextAsset> ("ui.zip", "body")));
 		Assert.Equal ("Hello", Bundle.Text (MyAssetBundle.Load<TextAsset> ("title")));
+		MyAssetBundle.SetList (new[] {"ui.zip"}, new[] {url}, new[] {1}, null, name => finished.Add ("listed " + name));
+		Assert.Equal ("listed finished", finished [2]);
 		MyAssetBundle.DelDownLoad ("ui.zip");
 		Assert.False (File.Exists (Path.Combine (Application.persistentDataPath, "ui.zip")));
 	}
@@ -86,6 +111,7 @@ public class AssetTests : EngineTest
 		Assert.True (MyAssetBundle.IsLoad ("listA") && MyAssetBundle.IsLoad ("listB"));
 		Assert.True (MyAssetBundle.CheckABVersion (new[] {"listA,1", "listB,2"}));
 		Assert.False (MyAssetBundle.CheckABVersion (new[] {"listA,3"}));
+		Assert.False (MyAssetBundle.CheckABVersion (new[] {"listC,1"}));
 		Assert.Equal (2, MyAssetBundle.LoadAll ("listA").Length);
 		Assert.Equal ("Town", Bundle.Text (MyAssetBundle.ForceLoad<TextAsset> ("listA", "town")));
 		Assert.Equal ("Hero", Bundle.Text (MyAssetBundle.FetchAB ("listB").mainAsset as TextAsset));

@@ -110,13 +110,16 @@ public class ScriptTests : EngineTest
 		FrameLoop.MoveMouse (100, 50);
 		FrameLoop.Step ();
 		FrameLoop.PressMouse ();
-		for (int frame = 0; frame < 9; frame++) {
+		for (int frame = 0; frame < 12; frame++) {
 			if (frame == 2) {
 				FrameLoop.MoveMouse (130, 40);
 			} else if (frame == 4 || frame == 7) {
 				FrameLoop.ReleaseMouse ();
 			} else if (frame == 6) {
 				FrameLoop.PressMouse ();
+			} else if (frame == 9) {
+				FrameLoop.PressMouse ();
+				FrameLoop.ReleaseMouse ();
 			}
 			FrameLoop.Step ();
 			iPhoneTouch touch = iPhoneInput.GetTouch (0);
@@ -128,6 +131,9 @@ public class ScriptTests : EngineTest
 			"Stationary 1 (100, 50) (0, 0)",
 			"Moved 1 (130, 40) (30, -10)",
 			"Stationary 1 (130, 40) (0, 0)",
+			"Ended 1 (130, 40) (0, 0)",
+			"Canceled 0 (130, 40) (0, 0)",
+			"Began 1 (130, 40) (0, 0)",
 			"Ended 1 (130, 40) (0, 0)",
 			"Canceled 0 (130, 40) (0, 0)",
 			"Began 1 (130, 40) (0, 0)",

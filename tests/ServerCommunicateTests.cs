@@ -18,6 +18,7 @@ public class ServerCommunicateTests : EngineTest
 		ServerCommunicate.AddException ("LongTimeNoRequest", "None", s => exceptions.Add ("LongTimeNoRequest " + s));
 		ServerCommunicate.AddException ("7", "ClearSend", s => exceptions.Add (s));
 		ServerCommunicate.AddException ("8", "ReSend", s => exceptions.Add (s));
+		ServerCommunicate.AddException ("TimeUp", "None", s => exceptions.Add ("TimeUp " + s));
 	}
 
 	public ServerCommunicateTests ()
@@ -66,6 +67,14 @@ public class ServerCommunicateTests : EngineTest
 
 		Assert.True (FrameLoop.RunUntil (() => replies.Count == 2, 10));
 		Assert.Equal ("fresh", Data (replies [1], "token"));
+
+		// Sent with "fresh", then changed: the reply's token is the new one, also for the request
+		// that a ReSend code puts back.
+		Hashtable resent = new Hashtable {{"token", "fresh"}, {"code", 8}};
+		Create ("resent", resent, true);
+		resent ["token"] = "stale";
+		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 1, 10));
+		Assert.Equal ("fresh", resent ["token"]);
 	}
 
 	[Fact]
@@ -81,7 +90,7 @@ public class ServerCommunicateTests : EngineTest
 		Create ("again", new Hashtable {{"code", 8}}, true);
 		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 2, 10));
 		Assert.True (ServerCommunicate.HaveSend ());
-		Assert.True (ServerCommunicate.ReSendData ());
+		ServerCommunicate.SendImmediately ();
 		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 3, 10));
 		Assert.Equal ("code : 8", exceptions [2]);
 
@@ -99,7 +108,28 @@ public class ServerCommunicateTests : EngineTest
 
 		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 1, 10));
 		Assert.Equal ("ConnectError network", exceptions [0]);
+
+		Assert.True (ServerCommunicate.ReSendData ());
+		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 2, 10));
+		Assert.Equal ("ConnectError network", exceptions [1]);
 		Assert.Empty (replies);
+	}
+
+	[Fact]
+	public void TimeUpLetsTheQueueGoOn ()
+	{
+		TcpListener silent = new TcpListener (IPAddress.Loopback, 0);
+		silent.Start ();
+		PlayerPrefs.SetString ("URL", "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/");
+		Create ("silent", new Hashtable (), true);
+		// The engine starts the wait by its name; a short one stands for the 120 seconds.
+		ServerCommunicate.instance.StartCoroutine ("WaitCheck", new object[] {"silent", 0.2f});
+		Assert.True (FrameLoop.RunUntil (() => exceptions.Contains ("TimeUp Connect Time up"), 5));
+
+		PlayerPrefs.SetString ("URL", TestServer.Url);
+		Create ("next", new Hashtable {{"user", "cat"}}, true);
+		Assert.True (FrameLoop.RunUntil (() => replies.Count == 1, 10));
+		silent.Stop ();
 	}
 
 	[Fact]
