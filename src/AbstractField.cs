@@ -49,23 +49,23 @@ public abstract class AbstractField : FieldInterface
 			}
 		}
 
-		string[] VALUES = values [0].Split ('-');
-		int _rungeBegin = System.Convert.ToInt32 (VALUES [0]);
+		string[] rangeValues = values [0].Split ('-');
+		int _rangeBegin = System.Convert.ToInt32 (rangeValues [0]);
 		// Without an end, as in "5/10", the range runs up to the date value itself, so 5, 15 and
 		// 25 match.
-		int _rungeEnd = (VALUES.Length > 1 && VALUES [1] != null) ? System.Convert.ToInt32 (VALUES [1]) : _dateValue;
+		int _rangeEnd = (rangeValues.Length > 1 && rangeValues [1] != null) ? System.Convert.ToInt32 (rangeValues [1]) : _dateValue;
 		
-		if (_dateValue < _rungeBegin || _dateValue > _rungeEnd) {
+		if (_dateValue < _rangeBegin || _dateValue > _rangeEnd) {
 			return false;
 		}
 		
 		// With a zero step only the range start can match; this also keeps the loop below from
 		// never ending.
-		if(_dateValue > _rungeBegin && 0 == _incrementStep)
+		if(_dateValue > _rangeBegin && 0 == _incrementStep)
 			return false;
 		
 		// Walks from the range start by the step: "10-30/5" reaches 20 via 10 and 15.
-		for (int i = _rungeBegin; i <= _rungeEnd; i += _incrementStep) {
+		for (int i = _rangeBegin; i <= _rangeEnd; i += _incrementStep) {
 			if (i == _dateValue) {
 				return true;
 			}

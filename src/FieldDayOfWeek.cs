@@ -20,13 +20,13 @@ class FieldDayOfWeek : AbstractField
 		
 		int year = date.Year;
 		int month = date.Month;
-		int celling = DateTime.DaysInMonth (year, month);
+		int ceiling = DateTime.DaysInMonth (year, month);
 		int weekday;
 		// Check to see if this is the last xxx of the month
 		if (value.IndexOf ('L') > 0) {
 			//handle xxxL form
 			weekday = System.Convert.ToInt32 (value.Substring (0, value.IndexOf ('L')).Replace ('7', '0'));
-			DateTime target = new DateTime (date.Year, date.Month, celling);
+			DateTime target = new DateTime (date.Year, date.Month, ceiling);
 			while ((int)target.DayOfWeek != weekday) {
 				target = target.AddDays (-1);
 			}
@@ -57,7 +57,7 @@ class FieldDayOfWeek : AbstractField
 			int i;
 			// target starts on day 1 and advances with i, so i is the day number of the weekday
 			// counted.
-			for (i = 1; i < celling + 1; i++) {//no xxx#0
+			for (i = 1; i < ceiling + 1; i++) {//no xxx#0
 				if ((int)target.DayOfWeek == weekday) {
 					if (++nbDaysOfWeekid >= nth) {
 						break;

@@ -13,7 +13,7 @@ using System.Security.Cryptography.X509Certificates;
 
 public class SCDownloader
 {
-	private const string m_strTempFileLast = ".downloadtemp";
+	private const string m_strTempFileExtension = ".downloadtemp";
 
 	private bool m_bDownloading = false;
 	private bool m_bDownloadComplete = false;
@@ -131,10 +131,10 @@ public class SCDownloader
 			return;
 		}
 		// Temp 파일이 존재하는지 체크
-		else if (File.Exists(strFullPath + m_strTempFileLast))
+		else if (File.Exists(strFullPath + m_strTempFileExtension))
 		{
 			Debug.Log("File Exist - Loading");
-			m_fileStream = File.OpenWrite(strFullPath + m_strTempFileLast);
+			m_fileStream = File.OpenWrite(strFullPath + m_strTempFileExtension);
 
 			nDownLoadLastFileLength = m_fileStream.Length;
 			m_fileStream.Seek(nDownLoadLastFileLength, SeekOrigin.Current);
@@ -145,7 +145,7 @@ public class SCDownloader
 
 			try
 			{
-				m_fileStream = new FileStream(strFullPath + m_strTempFileLast, FileMode.Create);
+				m_fileStream = new FileStream(strFullPath + m_strTempFileExtension, FileMode.Create);
 			}
 			catch (Exception e)
 			{
@@ -199,7 +199,7 @@ public class SCDownloader
 
 			if (m_bDownloadComplete)
 			{
-				File.Move(strFullPath + m_strTempFileLast, strFullPath);
+				File.Move(strFullPath + m_strTempFileExtension, strFullPath);
 			}
 		}
 		catch (Exception e)

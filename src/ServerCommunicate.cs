@@ -655,8 +655,8 @@ public class ServerCommunicate : MonoBehaviour
 		Hashtable sendData = new Hashtable();
 
 		string strKey = "YOUR_3DES_KEY_PLACEHOLDER";
-		string strNanoData = JsonMapper.ToJson(ht);
-		string strCryptData = ServerVerifyTool.Encrypt3DES(strNanoData, strKey);
+		string strJsonData = JsonMapper.ToJson(ht);
+		string strCryptData = ServerVerifyTool.Encrypt3DES(strJsonData, strKey);
 
 		sendData.Add("s", strCryptData);
 

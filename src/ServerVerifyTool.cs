@@ -23,9 +23,9 @@ public class ServerVerifyTool : MonoBehaviour
         provider.Mode = CipherMode.ECB;
         provider.Padding = PaddingMode.PKCS7;
 
-        ICryptoTransform AES_decrypt = provider.CreateEncryptor();
+        ICryptoTransform encryptor = provider.CreateEncryptor();
 
-        encryptData = AES_decrypt.TransformFinalBlock(orgData, 0, orgData.Length);
+        encryptData = encryptor.TransformFinalBlock(orgData, 0, orgData.Length);
 
         return true;
     }
@@ -43,9 +43,9 @@ public class ServerVerifyTool : MonoBehaviour
         provider.Mode = CipherMode.ECB;
         provider.Padding = PaddingMode.PKCS7;
 
-        ICryptoTransform AES_decrypt = provider.CreateDecryptor();
+        ICryptoTransform decryptor = provider.CreateDecryptor();
 
-        decryptData = AES_decrypt.TransformFinalBlock(encryptData, 0, encryptData.Length);
+        decryptData = decryptor.TransformFinalBlock(encryptData, 0, encryptData.Length);
 
         return true;
     }

@@ -12,7 +12,7 @@ namespace com.pritadex.unicloud.unitysdk {
 
 		/// UniCloud Native Interface reference.
 		[DllImport("__Internal")]
-		private static extern void __Solmenix_launchApp(string appToken, string enviroment, string logLevel);
+		private static extern void __Solmenix_launchApp(string appToken, string environment, string logLevel);
 
 		[DllImport("__Internal")]
 		private static extern void __Solmenix_trackEvent(string eventToken, string jsonParameter);
@@ -37,10 +37,10 @@ namespace com.pritadex.unicloud.unitysdk {
 		}
 
 
-		public void launchApp(string appToken, UCUtil.Environment enviroment, UCUtil.LogLevel logLevel, string channel) 
+		public void launchApp(string appToken, UCUtil.Environment environment, UCUtil.LogLevel logLevel, string channel) 
 		{
 			// Environment and log level cross as enum names in lower case.
-			__Solmenix_launchApp(appToken, enviroment.ToString().ToLower(), logLevel.ToString().ToLower());
+			__Solmenix_launchApp(appToken, environment.ToString().ToLower(), logLevel.ToString().ToLower());
 		}
 
 		public void trackEvent (string eventToken, Dictionary<string, string> parameter = null)

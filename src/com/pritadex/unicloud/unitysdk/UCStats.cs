@@ -407,7 +407,7 @@ namespace com.pritadex.unicloud.unitysdk
         /// <returns>Dictionary<string,string></returns>
         public Dictionary<string, string> ToDictionary()
         {
-            Dictionary<string, string> m_playParams = new Dictionary<string, string>();
+            Dictionary<string, string> playParams = new Dictionary<string, string>();
 
             Dictionary<string, string> userParams = user.ToDictionary();
             foreach (KeyValuePair<string, string> pair in userParams)
@@ -415,22 +415,22 @@ namespace com.pritadex.unicloud.unitysdk
                 // User and role keys use different prefixes, so this check skips nothing at
                 // present. If a key ever clashed, the user value would be kept because it is added
                 // first.
-                if (!(m_playParams.ContainsKey(pair.Key)))
+                if (!(playParams.ContainsKey(pair.Key)))
                 {
-                    m_playParams.Add(pair.Key, pair.Value);
+                    playParams.Add(pair.Key, pair.Value);
                 }
             }
 
             Dictionary<string, string> roleParams = role.ToDictionary();
             foreach (KeyValuePair<string, string> pair in roleParams)
             {
-                if (!(m_playParams.ContainsKey(pair.Key)))
+                if (!(playParams.ContainsKey(pair.Key)))
                 {
-                    m_playParams.Add(pair.Key, pair.Value);
+                    playParams.Add(pair.Key, pair.Value);
                 }
             }
 
-            return m_playParams;
+            return playParams;
         }
 
         /// <summary>
