@@ -1,7 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 
-public partial class FieldYear : AbstractField
+public class FieldYear : AbstractField
 {
 	public FieldYear ()
 	{

@@ -91,15 +91,11 @@ public class MyCron
 			return -1;
 		}
 
-		float _resultSec = 0;
-
 		System.DateTime _dateTime = m_CronExp.getPreviousRunDate (dtNow);
 
 		// Ticks are 100 ns, so 0.0000001 gives seconds: a run at 10:00, duration 3600, now 10:15
 		// leaves 3600 - 900 = 2700. A negative result means the event has ended.
-		_resultSec = m_fDuration + (0.0000001f * (_dateTime.Ticks - dtNow.Ticks));
-
-		return _resultSec;
+		return m_fDuration + (0.0000001f * (_dateTime.Ticks - dtNow.Ticks));
 	}
 
 	public long GetUnixStartTime ()

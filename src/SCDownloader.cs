@@ -164,18 +164,18 @@ public class SCDownloader
 
 			if (nDownLoadLastFileLength > 0)
 			{
-				request.AddRange((int)nDownLoadLastFileLength);
+				request.AddRange(nDownLoadLastFileLength);
 			}
 
 			WebResponse response = request.GetResponse();
 			Stream sr = response.GetResponseStream();
 
-			m_nFileMax = (response.ContentLength > 0) ? nDownLoadLastFileLength + (int)response.ContentLength : 1;
+			m_nFileMax = (response.ContentLength > 0) ? nDownLoadLastFileLength + response.ContentLength : 1;
 
 			Debug.Log("Download File Max - " + m_nFileMax);
 
 			byte[] buffer = new byte[512];//loops 512= 0.5kb
-			int nReadsize = sr.Read(buffer, 0, 512);
+			int nReadsize = sr.Read(buffer, 0, buffer.Length);
 
 			while (nReadsize > 0)
 			{
@@ -183,7 +183,7 @@ public class SCDownloader
 
 				m_nFileLength = m_fileStream.Length;
 
-				nReadsize = sr.Read(buffer, 0, 512);
+				nReadsize = sr.Read(buffer, 0, buffer.Length);
 			}
 
 			// Without a length, the body read to its end is the whole file.

@@ -52,9 +52,7 @@ public class ServerVerifyTool : MonoBehaviour
 
     public static string Encrypt3DES(string strString, string key)
 	{
-		string strRet = string.Empty;
-
-		strRet = AndroidTripleDES.Encrypt(key, strString);
+		string strRet = AndroidTripleDES.Encrypt(key, strString);
 		strRet = strRet.Replace("+", "-");
 		strRet = strRet.Replace("/", "_");
 
@@ -63,12 +61,10 @@ public class ServerVerifyTool : MonoBehaviour
 
 	public static string Decrypt3DES(string strString, string key)
 	{
-		string strRet = string.Empty;
-
 		strString = strString.Replace("-", "+");
 		strString = strString.Replace("_", "/");
 
-		strRet = AndroidTripleDES.Decrypt(key, strString);
+		string strRet = AndroidTripleDES.Decrypt(key, strString);
 
 		return strRet.Replace("\0", string.Empty);
 	}

@@ -118,8 +118,7 @@ namespace com.pritadex.unicloud.unitysdk
             // {"EV_ROLE_LEVEL":"9","map":"3"} with role level 5 yields EV_ROLE_LEVEL "5" and keeps
             // map "3". A null extraParameter gives just the tracking keys, and the caller's
             // dictionary is not modified.
-            extraParameter = _MergeParameters(extraParameter, TrackContent.ToDictionary());
-            return extraParameter;
+            return _MergeParameters(extraParameter, TrackContent.ToDictionary());
         }
 
         /// <summary>
@@ -130,8 +129,7 @@ namespace com.pritadex.unicloud.unitysdk
             // Uses whatever PurchaseCoin holds at this moment. Nothing here resets it, so values
             // from the previous payment call are sent again unless they were changed. Purchase
             // keys override both extra and tracking keys of the same name.
-            extraParameter = _MergeParameters(CreateParameter(extraParameter), PurchaseCoin.ToDictionary());
-            return extraParameter;
+            return _MergeParameters(CreateParameter(extraParameter), PurchaseCoin.ToDictionary());
         }
 
         /// <summary>
@@ -148,8 +146,7 @@ namespace com.pritadex.unicloud.unitysdk
             PurchaseCoin.Provide = provide;
             PurchaseCoin.Currency = currency;
 
-            extraParameter = _MergeParameters(CreateParameter(extraParameter), PurchaseCoin.ToDictionary());
-            return extraParameter;
+            return _MergeParameters(CreateParameter(extraParameter), PurchaseCoin.ToDictionary());
         }
 
         /// <summary>

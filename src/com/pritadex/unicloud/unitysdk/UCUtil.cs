@@ -36,9 +36,8 @@ namespace com.pritadex.unicloud.unitysdk
             // A null dictionary returns null, not an empty map.
             if (dictionary == null) return null;
 
-            AndroidJavaObject javaMap;
             // The map is sized to the full entry count, including entries skipped below.
-            javaMap = new AndroidJavaObject("java.util.HashMap", dictionary.Count);
+            AndroidJavaObject javaMap = new AndroidJavaObject("java.util.HashMap", dictionary.Count);
 
             foreach (KeyValuePair<string, string> p in dictionary)
             {
