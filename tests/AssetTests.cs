@@ -160,5 +160,13 @@ public class AssetTests : EngineTest
 		Assert.Null (MyAssetBundle.LoadAssetBundleFromBytes ("missing"));
 		MyAssetBundle.SetABUseBytes ("missing", null, null, name => finished = name);
 		Assert.True (FrameLoop.RunUntil (() => finished == "fail", 5));
+
+		File.WriteAllText (folder + "/broken.bytes", "not a bundle");
+		finished = null;
+		MyAssetBundle.SetABUseBytes ("broken", null, null, name => finished = name);
+		Assert.True (FrameLoop.RunUntil (() => finished != null, 5));
+		Assert.Equal ("fail", finished);
+		Assert.Null (MyAssetBundle.LoadUseBytes<TextAsset> ("broken", null));
+		Assert.False (MyAssetBundle.IsLoad ("broken"));
 	}
 }

@@ -11,17 +11,23 @@ namespace UnityEngine
 	{
 		readonly List<TextAsset> assets = new List<TextAsset> ();
 
+		// Data that is not a bundle gives null and an error in the log, as in the engine.
 		public static AssetBundle CreateFromMemoryImmediate (byte[] binary)
 		{
 			AssetBundle bundle = new AssetBundle ();
-			using (ZipArchive archive = new ZipArchive (new MemoryStream (binary))) {
-				foreach (ZipArchiveEntry entry in archive.Entries) {
-					using (Stream stream = entry.Open ()) {
-						MemoryStream content = new MemoryStream ();
-						stream.CopyTo (content);
-						bundle.assets.Add (new TextAsset {name = Path.GetFileNameWithoutExtension (entry.Name), bytes = content.ToArray ()});
+			try {
+				using (ZipArchive archive = new ZipArchive (new MemoryStream (binary))) {
+					foreach (ZipArchiveEntry entry in archive.Entries) {
+						using (Stream stream = entry.Open ()) {
+							MemoryStream content = new MemoryStream ();
+							stream.CopyTo (content);
+							bundle.assets.Add (new TextAsset {name = Path.GetFileNameWithoutExtension (entry.Name), bytes = content.ToArray ()});
+						}
 					}
 				}
+			} catch (InvalidDataException e) {
+				Debug.LogError ("Failed to read data for the AssetBundle: " + e.Message);
+				return null;
 			}
 			return bundle;
 		}
