@@ -690,7 +690,10 @@ public class ServerCommunicate : MonoBehaviour
 					cacheInfo.callback += callback[i];
 				}
 			}
-			instance.listSend.Insert(0, cacheInfo);
+			if (!instance.listSend.Contains(cacheInfo))
+			{
+				instance.listSend.Insert(0, cacheInfo);
+			}
 			SendImmediately();
 			return true;
 		}

@@ -87,17 +87,20 @@ public class ServerCommunicateTests : EngineTest
 		Assert.Equal (new[] {"code : 7"}, exceptions);
 		Assert.False (ServerCommunicate.HaveSend ());
 
-		Create ("again", new Hashtable {{"code", 8}}, true);
+		Hashtable again = new Hashtable {{"user", "again"}, {"code", 8}};
+		Create ("again", again, true);
+		Create ("behind", new Hashtable {{"user", "behind"}}, false);
 		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 2, 10));
 		Assert.True (ServerCommunicate.HaveSend ());
-		ServerCommunicate.SendImmediately ();
-		Assert.True (FrameLoop.RunUntil (() => exceptions.Count == 3, 10));
-		Assert.Equal ("code : 8", exceptions [2]);
+		again.Remove ("code");
+		Assert.True (ServerCommunicate.ReSendData ());
+		Assert.True (FrameLoop.RunUntil (() => replies.Count == 2, 10));
+		FrameLoop.RunUntil (() => false, 0.3f);
+		Assert.Equal (new[] {"again", "behind"}, replies.ConvertAll (r => Data (r, "user")));
 
 		ServerCommunicate.ClearSendInfo ();
 		Assert.False (ServerCommunicate.HaveSend ());
 		Assert.False (ServerCommunicate.ReSendData ());
-		Assert.Empty (replies);
 	}
 
 	[Fact]
